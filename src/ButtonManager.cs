@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ButtonManager : MonoBehaviour
+{
+    /// <summary>
+    /// Left empty, so wiring a button to it does nothing.
+    /// </summary>
+    public void StartGame()
+    {
+    }
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+
+public class ComputerScript : MonoBehaviour
+{
+    public enum ComputerColor
+    {
+        orange,
+        green,
+        blue
+    }
+    public ComputerColor computerColor;
+    
+
+
+    [SerializeField]
+    private GameObject doorToOpen;
+    [SerializeField]
+    private GameObject keyPrompt;
+
+    Animator anim;
+    bool colliding = false;
+    ScientistScript colScript;
+
+   
+    void Start()
+    {
+        anim = GetComponent<Animator>();
+    }
+
+    void Update()
+    {
+        
+        if(colliding)
+        {
+            keyPrompt.SetActive(true);
+            // The cast compares by underlying value, so ComputerColor and ScientistColor must list
+            // their colours in the same order.
+            if (colScript.scientistColor == (ScientistScript.ScientistColor)computerColor)
+            {
+                keyPrompt.GetComponent<Animator>().SetBool("Enabled", true);
+                if (Input.GetKeyDown(KeyCode.E))
+                {
+                    GetComponent<AudioSource>().Play();
+                    doorToOpen.GetComponent<DoorScript>().OpenDoor();
+                    anim.SetBool("Enabled", false);
+                    keyPrompt.SetActive(false);
+                }  
+            }
+            else
+            {
+                keyPrompt.GetComponent<Animator>().SetBool("Enabled", false);
+
+            }   
+        }
+        }
+        
+    void OnTriggerStay2D(Collider2D collision)
+    {
+
+       
+        // This is assigned before the checks below, so a rejected collider still replaces it.
+        // Update only reads it while colliding is true.
+        colScript = collision.gameObject.GetComponent<ScientistScript>();
+        ///if you aren't possessing(aka player has UnPossessed tag), it's a trigger, it isn't a scientist or the computer is no longer enabled then return
+        if (collision.gameObject.CompareTag("UnPossessed")) return;
+        if (collision.isTrigger) return;
+        if (colScript == null) return;
+        // Once E has been pressed, Enabled is false on this animator, so later stays cannot set
+        // colliding again.
+        if (!anim.GetBool("Enabled")) return;
+        colliding = true;
+
+    }
+
+    void OnTriggerExit2D(Collider2D collision)
+    {
+        keyPrompt.SetActive(false);
+        colliding = false;
+
+    }
+}
