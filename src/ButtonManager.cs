@@ -1,11 +1,13 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class ButtonManager : MonoBehaviour
 {
     /// <summary>
-    /// Left empty, so wiring a button to it does nothing.
+    /// Starts the first level, build index 1 (scene 0 is the menu).
     /// </summary>
     public void StartGame()
     {
+        SceneManager.LoadScene(1);
     }
 }

@@ -29,11 +29,10 @@ public class CameraFollow : MonoBehaviour
         //Find currentpossessed if it's not in camera component
         if (CurrentlyPossessed == null || CurrentlyPossessed.gameObject.tag != "Possessed")
         {
+            // One ChangeTarget a glide: it starts on the glide's first frame.
+            if (TempPossessed == null) StartCoroutine(ChangeTarget());
             TempPossessed = GameObject.FindGameObjectWithTag("Possessed").transform;
-            // Moves at most 12 units per second, not TransitionSpeed.
-            CameraTransform.position = Vector3.MoveTowards(CameraTransform.position, TempPossessed.position + new Vector3(0, 0, CameraDistance), 12f * Time.deltaTime);
-            // A new ChangeTarget starts every frame until the target is swapped.
-            StartCoroutine(ChangeTarget());
+            CameraTransform.position = Vector3.MoveTowards(CameraTransform.position, TempPossessed.position + new Vector3(0, 0, CameraDistance), TransitionSpeed * Time.deltaTime);
         }
 
         CurrentlyPossessed_x = CurrentlyPossessed.position.x;

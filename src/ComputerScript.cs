@@ -58,16 +58,16 @@ public class ComputerScript : MonoBehaviour
     {
 
        
-        // This is assigned before the checks below, so a rejected collider still replaces it.
-        // Update only reads it while colliding is true.
-        colScript = collision.gameObject.GetComponent<ScientistScript>();
+        // Only a collider that passes the checks below replaces colScript, which Update reads while colliding.
+        ScientistScript script = collision.gameObject.GetComponent<ScientistScript>();
         ///if you aren't possessing(aka player has UnPossessed tag), it's a trigger, it isn't a scientist or the computer is no longer enabled then return
         if (collision.gameObject.CompareTag("UnPossessed")) return;
         if (collision.isTrigger) return;
-        if (colScript == null) return;
+        if (script == null) return;
         // Once E has been pressed, Enabled is false on this animator, so later stays cannot set
         // colliding again.
         if (!anim.GetBool("Enabled")) return;
+        colScript = script;
         colliding = true;
 
     }

@@ -44,12 +44,11 @@ public class SwitchTrigger : MonoBehaviour {
 
         if (Input.GetKeyDown(KeyCode.Tab) && HumansInRange.Count >= 2 && gameObject.tag == "Possessed") {
             // If Selected is not in the list, IndexOf gives -1, so the cycle starts at index 0.
-            // The lookup on the next line then indexes with -1 and throws.
             int selectedindex = HumansInRange.IndexOf(Selected);
             selectedindex = selectedindex + 1;
             if (selectedindex >= HumansInRange.Count) selectedindex = 0;
 
-            HumansInRange[HumansInRange.IndexOf(Selected)].GetComponent<SwitchTrigger>().EnterKey.SetActive(false);
+            if (Selected != null) Selected.GetComponent<SwitchTrigger>().EnterKey.SetActive(false);
             HumansInRange[selectedindex].gameObject.GetComponent<SwitchTrigger>().EnterKey.SetActive(true);
             Selected = HumansInRange[selectedindex];
         }

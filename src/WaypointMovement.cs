@@ -55,9 +55,8 @@ public class WaypointMovement : MonoBehaviour
 
         dirRight = !dirRight;
 
-        // The wait is scaled by deltaTime, so it lasts frames-ish. For example, 2 × 0.016 s gives
-        // about 0.03 s, not 2 s.
-        yield return new WaitForSeconds(timeOnWaypoint * Time.deltaTime);
+        // Stands timeOnWaypoint seconds on the waypoint.
+        yield return new WaitForSeconds(timeOnWaypoint);
 
         // Flipping the x scale mirrors the sprite to face the new direction.
         Vector3 temp = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);
