@@ -35,7 +35,7 @@ public static class Game
     public static void Play(string line)
     {
         if (int.TryParse(line, out int frames))
-            for (int i = 0; i < frames && !Application.quitRequested; i++) Engine.Step();
+            for (int i = 0; i < frames; i++) Engine.Step();
         else if (line.StartsWith("click ")) Click(line.Substring(6));
         else if (Enum.TryParse(line, out KeyCode key))
         {
