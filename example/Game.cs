@@ -60,24 +60,27 @@ public static class Game
     static void PlayEvents()
     {
         foreach (var s in Object.FindObjectsOfType<SoldierShoot>())
-            Event(s, "Shoot", s.GetComponent<Animator>().GetBool("Shoot"), () => { s.Shoot(); s.BackToIdle(); });
-        foreach (var d in Object.FindObjectsOfType<DoorScript>()) Event(d, "StayOpen", d.GetComponent<Animator>().GetBool("IsOpening"), d.StayOpen);
-        foreach (var e in Object.FindObjectsOfType<EndLevelScript>()) Event(e, "EndLevel", e.GetComponent<Animator>().GetBool("Open"), e.EndLevel);
-        foreach (var f in Object.FindObjectsOfType<FlameScript>()) Event(f, "PossessionEnd", f.anim.GetBool("IsPossessing"), f.PossessionEnd);
-        foreach (var d in Object.FindObjectsOfType<DestroyScript>()) Event(d, "Destroy", true, d.Destroy);
-        foreach (var s in Object.FindObjectsOfType<SparkScript>()) Event(s, "Destroy", true, s.Destroy);
-        foreach (var b in Object.FindObjectsOfType<BeamScript>()) Event(b, "BeamOff", !b.GetComponent<DoorScript>().beam.activeSelf, b.BeamOff);
+            Event(s, "Shoot", () => s.GetComponent<Animator>().GetBool("Shoot"), () => { s.Shoot(); s.BackToIdle(); });
+        foreach (var d in Object.FindObjectsOfType<DoorScript>()) Event(d, "StayOpen", () => d.GetComponent<Animator>().GetBool("IsOpening"), d.StayOpen);
+        foreach (var e in Object.FindObjectsOfType<EndLevelScript>()) Event(e, "EndLevel", () => e.GetComponent<Animator>().GetBool("Open"), e.EndLevel);
+        foreach (var f in Object.FindObjectsOfType<FlameScript>()) Event(f, "PossessionEnd", () => f.anim.GetBool("IsPossessing"), f.PossessionEnd);
+        foreach (var d in Object.FindObjectsOfType<DestroyScript>()) Event(d, "Destroy", () => true, d.Destroy);
+        foreach (var s in Object.FindObjectsOfType<SparkScript>()) Event(s, "Destroy", () => true, s.Destroy);
+        foreach (var b in Object.FindObjectsOfType<BeamScript>()) Event(b, "BeamOff", () => !b.GetComponent<DoorScript>().beam.activeSelf, b.BeamOff);
     }
 
     /// <summary>A clip's event fires the frame after its parameter turned on, once each time it turns on.</summary>
-    static void Event(Object clip, string name, bool on, Action fire)
+    static void Event(Object clip, string name, Func<bool> on, Action fire)
     {
-        int frames = on ? onFor.GetValueOrDefault((clip, name)) + 1 : 0;
+        int frames = clip && on() ? onFor.GetValueOrDefault((clip, name)) + 1 : 0;
+        if (frames == 2)
+        {
+            Console.WriteLine($"event {name} on {clip.name}");
+            try { fire(); }
+            catch (Exception e) { Debug.LogException(e); }
+            if (!on()) frames = 0;
+        }
         onFor[(clip, name)] = frames;
-        if (frames != 2 || !clip) return;
-        Console.WriteLine($"event {name} on {clip.name}");
-        try { fire(); }
-        catch (Exception e) { Debug.LogException(e); }
     }
 
     static void Build(int scene)

@@ -210,6 +210,8 @@ public class JobTests
         Open(1);
         Play(ToSoldier);
         Game.B.transform.position = new Vector3(8, 0, 0);
+        Game.Soldier.transform.position = new Vector3(12, 0, 0);
+        Play("1");
         Game.Soldier.transform.position = new Vector3(10, 0, 0);
         Play("1");
         Assert.True(Game.B);
