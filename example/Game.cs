@@ -126,10 +126,7 @@ public static class Game
         var shot = bullet.AddComponent<BulletScript>();
         shot.Spark = spark;
         shot.SparkPoint = Obj("Spark Point", 0.1f, 0, bullet).transform;
-        var body = Prefab("Body");
-        Box(body, 1, 1.4f);
-        body.AddComponent<Rigidbody2D>();
-        body.AddComponent<BodyGravity>();
+        var body = DeathBody("Body");
         Obj("Dying Flame", 0, 0, body).AddComponent<DestroyScript>();
 
         Tube = Human("Tube", 0, 2, 3.6f, true);
@@ -142,14 +139,10 @@ public static class Game
         Patroller = Armed(Human("P", 9.5f, 0, 6), bullet, body);
         Patroller.AddComponent<WaypointMovement>().waypoints = new[] { Obj("Waypoint R", 10.5f, 0).transform, Obj("Waypoint L", 8.5f, 0).transform };
 
-        var husk = Prefab("Husk");
-        Box(husk, 1, 1.4f);
-        husk.AddComponent<Rigidbody2D>();
-        husk.AddComponent<BodyGravity>();
         Buster = Obj("G", 6.5f, 0);
         Box(Buster, 0.8f, 0.8f);
         Buster.AddComponent<Rigidbody2D>();
-        Buster.AddComponent<GhostbusterScript>().deathAnimation = husk;
+        Buster.AddComponent<GhostbusterScript>().deathAnimation = DeathBody("Husk");
         var halo = Obj("Halo", 6.5f, 0).AddComponent<Rotate>();
         halo.target = Buster.transform;
         halo.rotationSpeed = 90;
@@ -254,6 +247,16 @@ public static class Game
         var b = Obj(name, 0, 0, menu).AddComponent<Button>();
         b.onClick = onClick;
         return b;
+    }
+
+    /// <summary>A death body prefab; with no gravity, its collider is tall enough to touch the ground below a body.</summary>
+    static GameObject DeathBody(string name)
+    {
+        var d = Prefab(name);
+        Box(d, 1, 1.4f);
+        d.AddComponent<Rigidbody2D>();
+        d.AddComponent<BodyGravity>();
+        return d;
     }
 
     static GameObject Prefab(string name)

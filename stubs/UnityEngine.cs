@@ -237,7 +237,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime = 1 / 60f;
+        public static float deltaTime => 1 / 60f;
         public static float time { get; internal set; }
     }
 
@@ -317,7 +317,7 @@ namespace UnityEngine
         {
             var hit = new RaycastHit2D();
             float best = 2;
-            foreach (var c in Engine.Colliders().Where(c => !c.isTrigger))
+            foreach (var c in Engine.Live<Collider2D>().Where(c => !c.isTrigger))
             {
                 var (min, max) = c.Bounds();
                 float enter = 0, leave = 1;
