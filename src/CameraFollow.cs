@@ -29,6 +29,8 @@ public class CameraFollow : MonoBehaviour
         //Find currentpossessed if it's not in camera component
         if (CurrentlyPossessed == null || CurrentlyPossessed.gameObject.tag != "Possessed")
         {
+            // With the possessed body dead there is nothing to follow until the level reloads.
+            if (GameObject.FindGameObjectWithTag("Possessed") == null) return;
             // One ChangeTarget a glide: it starts on the glide's first frame.
             if (TempPossessed == null) StartCoroutine(ChangeTarget());
             TempPossessed = GameObject.FindGameObjectWithTag("Possessed").transform;

@@ -44,6 +44,7 @@ public class ComputerScript : MonoBehaviour
                     doorToOpen.GetComponent<DoorScript>().OpenDoor();
                     anim.SetBool("Enabled", false);
                     keyPrompt.SetActive(false);
+                    colliding = false;
                 }  
             }
             else

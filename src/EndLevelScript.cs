@@ -38,8 +38,9 @@ public class EndLevelScript : MonoBehaviour
     public void EndLevel()
     {
         // Stores the next build index as the level reached, e.g. build index 3 stores 4, whatever
-        // sceneToLoad is.
-        PlayerPrefs.SetInt("levelReached", SceneManager.GetActiveScene().buildIndex + 1);
+        // sceneToLoad is, unless a later level was reached already.
+        if (SceneManager.GetActiveScene().buildIndex + 1 > PlayerPrefs.GetInt("levelReached", 1))
+            PlayerPrefs.SetInt("levelReached", SceneManager.GetActiveScene().buildIndex + 1);
         StartCoroutine(fadeToBlack.FadeOut(sceneToLoad));
 
         

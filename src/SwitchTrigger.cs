@@ -175,16 +175,16 @@ public class SwitchTrigger : MonoBehaviour {
         if (col.gameObject.tag == "UnPossessed" && gameObject.tag == "Possessed" && HumansInRange.Contains(col.gameObject)) {
             print("OutPossessionZone");
             HumansInRange.Remove(col.gameObject);
-            if (Selected != null) Selected.GetComponent<SwitchTrigger>().EnterKey.SetActive(false);
+            if (Selected == col.gameObject) Selected.GetComponent<SwitchTrigger>().EnterKey.SetActive(false);
 
-            if (Selected != null) Selected = null;
+            if (Selected == col.gameObject) Selected = null;
 
         }
 
         if (col.gameObject.tag == "UnPossessed" && gameObject.tag == "Possessed") {
 
-            // This reads the last linecast stored by Update or OnTriggerStay2D, not one aimed at
-            // the human that is leaving.
+            // Casts toward the human that is leaving, not some other human's stored linecast.
+            hit = Physics2D.Linecast(transform.position, col.transform.position);
             if (hit.collider != null) {
                 if (hit.collider.tag == "Barrier") {
 

@@ -27,16 +27,16 @@ public class WaypointMovement : MonoBehaviour
 
         if (isWalking)
         {
-            // waypoints[0] is the right end and waypoints[1] the left end. Any x beyond them
-            // starts a pause.
-            if (transform.position.x >= waypoints[0].position.x)
+            // waypoints[0] is the right end and waypoints[1] the left end. Any x beyond the end
+            // it walks toward starts a pause.
+            if (dirRight && transform.position.x >= waypoints[0].position.x)
             {
                 // While the pause runs, isWalking stays false, so only one coroutine starts per
                 // end.
                 StartCoroutine(waitOnWaypoint());
             }
 
-            else if (transform.position.x <= waypoints[1].position.x)
+            else if (!dirRight && transform.position.x <= waypoints[1].position.x)
             {
                 StartCoroutine(waitOnWaypoint());
             }

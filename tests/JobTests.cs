@@ -249,6 +249,10 @@ public class JobTests
         Assert.Equal(3, PlayerPrefs.GetInt("levelReached", 1));
         Play("60");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Open(1, 3);
+        Play(ToSoldier);
+        Play("Tab", "KeypadEnter", "21");
+        Assert.Equal(3, PlayerPrefs.GetInt("levelReached", 1));
     }
 
     [Fact]
@@ -294,6 +298,10 @@ public class JobTests
         float x = walker.position.x;
         Play("10");
         Assert.True(walker.position.x < x);
+        Open(1);
+        Game.Patroller.transform.position = new Vector3(12, 0, 0);
+        Play("180");
+        Assert.True(Game.Patroller.transform.position.x < 10.5f);
     }
 
     [Fact]
