@@ -30,10 +30,11 @@ public class CameraFollow : MonoBehaviour
         if (CurrentlyPossessed == null || CurrentlyPossessed.gameObject.tag != "Possessed")
         {
             // With the possessed body dead there is nothing to follow until the level reloads.
-            if (GameObject.FindGameObjectWithTag("Possessed") == null) return;
+            GameObject possessed = GameObject.FindGameObjectWithTag("Possessed");
+            if (possessed == null) return;
             // One ChangeTarget a glide: it starts on the glide's first frame.
             if (TempPossessed == null) StartCoroutine(ChangeTarget());
-            TempPossessed = GameObject.FindGameObjectWithTag("Possessed").transform;
+            TempPossessed = possessed.transform;
             CameraTransform.position = Vector3.MoveTowards(CameraTransform.position, TempPossessed.position + new Vector3(0, 0, CameraDistance), TransitionSpeed * Time.deltaTime);
         }
 
