@@ -61,7 +61,7 @@ public class SoldierShoot : MonoBehaviour
         ///shoot left
         if (IsFacingLeft)
         {
-            TempBullet = Instantiate(bullet, muzzle.position, muzzle.rotation) as GameObject;
+            TempBullet = Instantiate(bullet, muzzle.position, muzzle.rotation);
             // Mirrored so the bullet sprite faces its direction of travel.
             TempBullet.transform.localScale = new Vector3(-1, 1, 1);
             
@@ -74,7 +74,7 @@ public class SoldierShoot : MonoBehaviour
         ///shoot right
         if (IsFacingRight)
         {
-            TempBullet = Instantiate(bullet, muzzle.position, muzzle.rotation) as GameObject;
+            TempBullet = Instantiate(bullet, muzzle.position, muzzle.rotation);
             TempBullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * BulletSpeed);
         }
 
@@ -88,15 +88,15 @@ public class SoldierShoot : MonoBehaviour
     ///commit sneeze
     public void Die()
     {
-        GameObject temp = Instantiate(deathAnimation, transform.position, transform.rotation);
+        GameObject Death = Instantiate(deathAnimation, transform.position, transform.rotation);
         // Copying the scale makes the death effect face the same way as the soldier.
-        temp.transform.localScale = gameObject.transform.localScale;
+        Death.transform.localScale = gameObject.transform.localScale;
         // The deathAnimation prefab must have a child named "Dying Flame", or this throws.
-        GameObject child = temp.transform.Find("Dying Flame").gameObject;
+        GameObject flame = Death.transform.Find("Dying Flame").gameObject;
         //can't physically destroy the players fire spirit. Broken if player destroys it.
         if(gameObject.tag != "Possessed")
         {
-            Destroy(child);
+            Destroy(flame);
         }
         Destroy(gameObject);
 
