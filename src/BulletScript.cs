@@ -32,10 +32,10 @@ public class BulletScript : MonoBehaviour
         // Hits on the possessed body leave the bullet alive; any other hit sparks and destroys it.
         if(collision.transform.tag != "Possessed")
         {
-            GameObject SparkReset = Instantiate(Spark, SparkPoint.position, gameObject.transform.rotation);
+            GameObject NewSpark = Instantiate(Spark, SparkPoint.position, gameObject.transform.rotation);
             // A bullet at scale x of 1 gives the spark an x of -1, e.g. (1,1,1) becomes (-1,1,1),
             // mirroring it.
-            if (transform.localScale.x == 1) { SparkReset.transform.localScale = gameObject.transform.localScale - new Vector3(2, 0, 0); }
+            if (transform.localScale.x == 1) { NewSpark.transform.localScale = gameObject.transform.localScale - new Vector3(2, 0, 0); }
             Destroy(gameObject);
         }
     }
@@ -48,8 +48,8 @@ public class BulletScript : MonoBehaviour
         if (collision.gameObject.GetComponent<ScientistScript>())
         {
             collision.gameObject.GetComponent<ScientistScript>().Die();
-            GameObject SparkReset = Instantiate(Spark, SparkPoint.position, gameObject.transform.rotation);
-            if (transform.localScale.x == 1) { SparkReset.transform.localScale = gameObject.transform.localScale - new Vector3(2, 0, 0); }
+            GameObject NewSpark = Instantiate(Spark, SparkPoint.position, gameObject.transform.rotation);
+            if (transform.localScale.x == 1) { NewSpark.transform.localScale = gameObject.transform.localScale - new Vector3(2, 0, 0); }
             Destroy(gameObject);
         }
     }
