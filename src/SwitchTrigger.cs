@@ -49,7 +49,7 @@ public class SwitchTrigger : MonoBehaviour {
             if (selectedindex >= HumansInRange.Count) selectedindex = 0;
 
             if (Selected != null) Selected.GetComponent<SwitchTrigger>().EnterKey.SetActive(false);
-            HumansInRange[selectedindex].gameObject.GetComponent<SwitchTrigger>().EnterKey.SetActive(true);
+            HumansInRange[selectedindex].GetComponent<SwitchTrigger>().EnterKey.SetActive(true);
             Selected = HumansInRange[selectedindex];
         }
         
@@ -59,12 +59,12 @@ public class SwitchTrigger : MonoBehaviour {
 
             // The line-of-sight flag is set in the loop below and in OnTriggerStay2D. A target
             // behind a Barrier blocks the whole swap.
-            if (!Selected.gameObject.GetComponent<SwitchTrigger>().canBeJumpedTo) {
+            if (!Selected.GetComponent<SwitchTrigger>().canBeJumpedTo) {
                 return;
             }
             
             
-            Collider2D[] MyColliders = Selected.GetComponents<Collider2D>();
+            Collider2D[] SelectedColliders = Selected.GetComponents<Collider2D>();
             
             GetComponent<Platformer2DUserControl>().enabled = false;
             Flame.SetActive(false);
@@ -92,7 +92,7 @@ public class SwitchTrigger : MonoBehaviour {
             
             Selected.GetComponent<Rigidbody2D>().isKinematic = false;
             
-            foreach (Collider2D col in MyColliders) {
+            foreach (Collider2D col in SelectedColliders) {
                 if (!col.enabled) col.enabled = true;
             }
 
