@@ -16,8 +16,8 @@ public class EnterScript : MonoBehaviour
     void Update()
     {
         ///setting up the visual representation if the player can be jumped to it or not
-        if (transform.parent.transform.localScale.x == -1) transform.localScale = new Vector3(-1, 1, 1);
-        if (transform.parent.transform.localScale.x == 1) transform.localScale = new Vector3(1, 1, 1);
+        if (transform.parent.localScale.x == -1) transform.localScale = new Vector3(-1, 1, 1);
+        if (transform.parent.localScale.x == 1) transform.localScale = new Vector3(1, 1, 1);
 
         // With no trigger assigned, the animator keeps its last Enabled value.
         if (triggerScript == null) return;

@@ -59,8 +59,7 @@ public class WaypointMovement : MonoBehaviour
         yield return new WaitForSeconds(timeOnWaypoint);
 
         // Flipping the x scale mirrors the sprite to face the new direction.
-        Vector3 temp = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);
-        transform.localScale = temp;
+        transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);
 
         isWalking = true;
         anim.SetBool("Moving", isWalking);
