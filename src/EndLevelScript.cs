@@ -39,8 +39,9 @@ public class EndLevelScript : MonoBehaviour
     {
         // Stores the next build index as the level reached, e.g. build index 3 stores 4, whatever
         // sceneToLoad is, unless a later level was reached already.
-        if (SceneManager.GetActiveScene().buildIndex + 1 > PlayerPrefs.GetInt("levelReached", 1))
-            PlayerPrefs.SetInt("levelReached", SceneManager.GetActiveScene().buildIndex + 1);
+        int nextLevel = SceneManager.GetActiveScene().buildIndex + 1;
+        if (nextLevel > PlayerPrefs.GetInt("levelReached", 1))
+            PlayerPrefs.SetInt("levelReached", nextLevel);
         StartCoroutine(fadeToBlack.FadeOut(sceneToLoad));
 
         
